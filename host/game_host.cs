@@ -30,7 +30,14 @@ public static class game_host
             {
                 Console.WriteLine("> " + line);
             }
-            run_command(line);
+            try
+            {
+                run_command(line);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("cannot run \"" + line + "\": " + (e.InnerException ?? e).Message);
+            }
             print_screen();
             if (Application.quit_requested)
             {
