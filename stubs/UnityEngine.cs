@@ -96,7 +96,7 @@ namespace UnityEngine
         {
             foreach (var coroutine in coroutines.ToArray())
             {
-                if (!destroyed && Time.time >= coroutine.resume_time)
+                if (Time.time >= coroutine.resume_time)
                 {
                     coroutines.Remove(coroutine);
                     step_coroutine(coroutine.routine);
