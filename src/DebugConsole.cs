@@ -139,11 +139,13 @@ public class DebugConsole:MonoBehaviour
             if (line_end_ptr > 0 && textCounts > 0)
             {
                 String cmd_txt = input_txt.Substring(0, line_end_ptr);
-                // Convert.ToInt32 throws a FormatException when the text after the space is not a
-                // number, and that includes an empty string.
-                int cmd_value = Convert.ToInt32(input_txt.Substring((line_end_ptr + 1), (textCounts - (line_end_ptr + 1))));
-                exec_command(cmd_txt, cmd_value);
-                command_info.text = "command_type " + cmd_txt + " enter_value " + cmd_value;
+                // Nothing runs when the text after the space is not a number, and that includes an
+                // empty string.
+                if (int.TryParse(input_txt.Substring((line_end_ptr + 1), (textCounts - (line_end_ptr + 1))), out int cmd_value))
+                {
+                    exec_command(cmd_txt, cmd_value);
+                    command_info.text = "command_type " + cmd_txt + " enter_value " + cmd_value;
+                }
             }
         }
     }
@@ -188,7 +190,7 @@ public class DebugConsole:MonoBehaviour
                     StreamWriter fileAppend;
                     // Fields are not zero-padded, so different times can give the same file name.
                     // The false argument means an existing file is overwritten.
-                    fileAppend = new StreamWriter(Application.dataPath + "/" + DateTime.Now.Year.ToString()
+                    fileAppend = new StreamWriter(Application.persistentDataPath + "/" + DateTime.Now.Year.ToString()
                         + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString()
                         + DateTime.Now.Hour.ToString() + DateTime.Now.Minute.ToString()
                         + DateTime.Now.Second.ToString() + ".txt", false);

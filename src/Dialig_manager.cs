@@ -66,7 +66,7 @@ public class Dialig_manager : MonoBehaviour
                             lastUpdateCharCount += 15;
                         }
 
-                        if ("/" == currentSentence.Substring(lastUpdateCharCount, 1))
+                        else if ("/" == currentSentence.Substring(lastUpdateCharCount, 1))
                         {
                             lastUpdateCharCount += 8;
                             // After a closing tag the character is set to ">" so that nothing is

@@ -78,7 +78,8 @@ public class scene_loader : MonoBehaviour
 
 
     /// <summary>
-    /// Unloads the current group, then loads group TableNum additively between overlay on and off.
+    /// Unloads the current group, then loads group TableNum additively under the overlay until the
+    /// loads finish.
     /// A negative TableNum is not caught by the bounds check and would fail on the array lookup.
     /// </summary>
     public static void active_scene_table(int TableNum)
@@ -109,13 +110,14 @@ public class scene_loader : MonoBehaviour
         }
 
         //新規シーンのロード
+        AsyncOperation loading = null;
         {
             for (int num = 0; num < Scene_table_Master[TableNum].Length; num++)
             {
                 string SceneName = Scene_table_Master[TableNum][num].SceneName;
-                // Additive loads take effect next frame, so the "done" log and overlay-off run
-                // before the scenes are ready.
-                SceneManager.LoadScene(SceneName, LoadSceneMode.Additive);
+                // Additive loads take effect next frame, so the "done" log runs before the scenes
+                // are ready.
+                loading = SceneManager.LoadSceneAsync(SceneName, LoadSceneMode.Additive);
                 Debug.Log(SceneName + " シーンロード完了");
                 // Scenes past index 19 load but are not recorded in active_scene.
                 if (num < 20)
@@ -124,7 +126,8 @@ public class scene_loader : MonoBehaviour
                 }
             }
         }
-        load_screen.loadscreen_off();
+        // Scenes load in order, so the overlay goes off when the last one is in.
+        loading.completed += operation => load_screen.loadscreen_off();
         // Set last so the unload above still sees the previous group.
         active_scene_table_num = TableNum;
     }

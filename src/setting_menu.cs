@@ -87,9 +87,10 @@ public class setting_menu : MonoBehaviour
 
     private static readonly string fileName = "Setting.json";
     /// <summary>
-    /// Stored beside the game data folder; on a built player that location may be read-only.
+    /// Stored in the per-user data folder, which stays writable where the game is installed
+    /// read-only.
     /// </summary>
-    private static readonly string filepath = Application.dataPath + "/" + fileName;
+    private static readonly string filepath = Application.persistentDataPath + "/" + fileName;
 
     [System.Serializable]
     private class Setting_Common_save
@@ -136,7 +137,8 @@ public class setting_menu : MonoBehaviour
         string deserialisedItemJson = sr.ReadToEnd();
         sr.Close();
 
-        var item = JsonUtility.FromJson<Setting_Common_save>(deserialisedItemJson);
+        // An empty file, as an interrupted save leaves, reads as all keys missing.
+        var item = JsonUtility.FromJson<Setting_Common_save>(deserialisedItemJson) ?? new Setting_Common_save();
 
         Setting_Common.resolution = item.reresolution;
         // Language is read but not applied here; the panel applies it in Start.

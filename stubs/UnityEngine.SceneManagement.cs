@@ -43,6 +43,14 @@ namespace UnityEngine.SceneManagement
             });
         }
 
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
+        {
+            AsyncOperation operation = new();
+            LoadScene(sceneName, mode);
+            pending.Add(operation.complete);
+            return operation;
+        }
+
         public static void UnloadSceneAsync(string sceneName)
         {
             pending.Add(() =>

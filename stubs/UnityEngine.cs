@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Text.Json;
 using UnityEngine.SceneManagement;
 
@@ -121,6 +122,19 @@ namespace UnityEngine
         public WaitForSeconds(float seconds)
         {
             this.seconds = seconds;
+        }
+    }
+
+    /// <summary>
+    /// シーンの非同期ロード。ロードが済むとcompletedが呼ばれる。
+    /// </summary>
+    public class AsyncOperation
+    {
+        public event Action<AsyncOperation> completed;
+
+        public void complete()
+        {
+            completed?.Invoke(this);
         }
     }
 
@@ -265,13 +279,13 @@ namespace UnityEngine
     public static class Application
     {
         /// <summary>
-        /// プログラムの横のフォルダー（Game_Data）。
+        /// ユーザーごとの書き込めるフォルダー（設定フォルダーの unity3d/起動したアセンブリ名）。
         /// </summary>
-        public static string dataPath
+        public static string persistentDataPath
         {
             get
             {
-                string path = Path.Combine(AppContext.BaseDirectory, "Game_Data");
+                string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), "unity3d", Assembly.GetEntryAssembly().GetName().Name);
                 Directory.CreateDirectory(path);
                 return path;
             }
@@ -313,7 +327,8 @@ namespace UnityEngine
 
         public static T FromJson<T>(string json)
         {
-            return JsonSerializer.Deserialize<T>(json, options);
+            // Unityと同じく、空の文字列はnullになる。
+            return string.IsNullOrEmpty(json) ? default : JsonSerializer.Deserialize<T>(json, options);
         }
     }
 }

@@ -29,7 +29,7 @@ public class by_name_order : ITestCaseOrderer
 public partial class game_tests
 {
     const string STORY_SCENE = "scene002(ニューゲーム01)";
-    static readonly string setting_path = Path.Combine(Application.dataPath, "Setting.json");
+    static readonly string setting_path = Path.Combine(Application.persistentDataPath, "Setting.json");
 
     static void run(params string[] commands)
     {
@@ -107,7 +107,15 @@ public partial class game_tests
         Assert.Empty(se_played());
         Assert.Equal(new[] { "sys_main", "Debug_console", "intro_menu" }, SceneManager.loaded);
 
-        run("wait 0.2");
+        Canvas overlay = get<Canvas>("load_screen");
+        bool covered = false;
+        for (int frame = 0; frame < 12; frame++)
+        {
+            game_host.run_frame();
+            covered |= overlay.enabled;
+        }
+        Assert.True(covered);
+        Assert.False(overlay.enabled);
         Assert.Equal(new[] { "sys_main", "Debug_console", STORY_SCENE }, SceneManager.loaded);
         Assert.Equal(STORY_SCENE, scene_loader.active_scene[0]);
     }
@@ -235,7 +243,7 @@ public partial class game_tests
     [Fact]
     public void job7_debug_console_shows_state_and_runs_commands()
     {
-        foreach (string dump in Directory.GetFiles(Application.dataPath, "*.txt"))
+        foreach (string dump in Directory.GetFiles(Application.persistentDataPath, "*.txt"))
         {
             File.Delete(dump);
         }
@@ -256,7 +264,7 @@ public partial class game_tests
         Assert.NotEqual(dialog_text(0), get<Text>("Dialog").text);
 
         run("set ConsoleText[2] dump_log 0", "key Return");
-        string written = File.ReadAllText(Assert.Single(Directory.GetFiles(Application.dataPath, "*.txt")));
+        string written = File.ReadAllText(Assert.Single(Directory.GetFiles(Application.persistentDataPath, "*.txt")));
         Assert.Contains("scene0 - " + STORY_SCENE, written);
         Assert.Contains("~■Setting_infoData", written);
 
