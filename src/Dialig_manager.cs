@@ -65,7 +65,6 @@ public class Dialig_manager : MonoBehaviour
                             text_color = currentSentence.Substring(lastUpdateCharCount + 7, 6);
                             lastUpdateCharCount += 15;
                         }
-
                         else if ("/" == currentSentence.Substring(lastUpdateCharCount, 1))
                         {
                             lastUpdateCharCount += 8;
