@@ -80,7 +80,7 @@ public class DebugConsole:MonoBehaviour
                        + "\n mono_user_size(KB) -  " + (resource_manager.mono_user_size / 1000).ToString()
                        + "\n total_alloc_mem_size(KB) -  " + (resource_manager.total_alloc_mem_size / 1000).ToString()
                        + "\n wd_status -  " + resource_manager.wd_status.ToString()
-                       + "\n version -  0.00002 - 2024/2/8"
+                       + "\n version -  " + Game_Define.SOFT_VIRSION
                        + "\n ~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~";
     }
 

@@ -7,9 +7,6 @@ public class intro_menu : MonoBehaviour
     public GameObject[] GameObject;
     public GameObject fade_in_box;
 
-    /// <summary>
-    /// The version text must be kept the same as the version shown in the debug console.
-    /// </summary>
     Text virsionText;
     bool button_is_selected;
     // Start is called before the first frame update
@@ -17,7 +14,7 @@ public class intro_menu : MonoBehaviour
     {
         virsionText = GameObject[0].GetComponent<Text>();
         fade_in_box.SetActive(false);
-        virsionText.text = "version：0.00002 - 2024/2/8";
+        virsionText.text = "version：" + Game_Define.SOFT_VIRSION;
         button_is_selected = false;
         BGM_manager.Play_BGM(0);
         Dialig_manager.Disable_dialog_box();
