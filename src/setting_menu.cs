@@ -123,7 +123,7 @@ public class setting_menu : MonoBehaviour
         StreamWriter sw = new StreamWriter(filepath, false);
         sw.WriteLine(serialisedItemJson);
         sw.Close();
-        Debug.Log("serialisedItemJson " + serialisedItemJson.ToString());
+        Debug.Log("serialisedItemJson " + serialisedItemJson);
     }
     public static void read_setting()
     {
